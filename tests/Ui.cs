@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
@@ -15,32 +16,48 @@ namespace dummyReader.Tests
     /// <summary>Runs a test on a UI thread of its own, and reaches FormMain's controls as a user would.</summary>
     static class Ui
     {
+        // Mono's Windows Forms posts background workers' completions to the first UI thread only, so
+        // every test runs on this one.
+        private static readonly BlockingCollection<Action> bodies = new BlockingCollection<Action>();
+
         static Ui()
         {
             // The log and the saved instances go to this test run's own application data folder.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Path.GetTempPath(), "dummyReader-tests-" + Guid.NewGuid().ToString("N")));
+            Thread thread = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                foreach (Action body in bodies.GetConsumingEnumerable())
+                {
+                    body();
+                }
+            });
+            thread.IsBackground = true;
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.Start();
         }
 
         public static void Run(Action body)
         {
             Exception error = null;
-            Thread thread = new Thread(() =>
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
-                try
+                bodies.Add(() =>
                 {
-                    Globals.exit = false;
-                    Globals.instances.Clear();
-                    body();
-                }
-                catch (Exception ex)
-                {
-                    error = ex;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            thread.Start();
-            thread.Join();
+                    try
+                    {
+                        Globals.exit = false;
+                        Globals.instances.Clear();
+                        body();
+                    }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                    }
+                    done.Set();
+                });
+                done.Wait();
+            }
             if (null != error)
             {
                 ExceptionDispatchInfo.Capture(error).Throw();
@@ -74,24 +91,31 @@ namespace dummyReader.Tests
             return form;
         }
 
-        /// <summary>Clicks a button, answering the message box it shows.</summary>
-        public static void Click(FormMain form, string button)
+        /// <summary>Clicks a button, closing the modal form it shows, or handing it to answer.</summary>
+        public static void Click(FormMain form, string button, Action<Form> answer = null)
         {
-            using (System.Windows.Forms.Timer answer = new System.Windows.Forms.Timer())
+            using (System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer())
             {
-                answer.Interval = 100;
-                answer.Tick += (sender, e) =>
+                timer.Interval = 100;
+                timer.Tick += (sender, e) =>
                 {
                     foreach (Form open in Application.OpenForms)
                     {
-                        if (open.GetType().Name == "MessageBoxForm")
+                        if (open.Modal)
                         {
-                            open.Close();
+                            (answer ?? (dialog => dialog.Close()))(open);
                             return;
                         }
                     }
                 };
-                answer.Start();
+                timer.Start();
+                // As a user would, the button's page is shown first: a hidden button can't be clicked.
+                Control page = Field<Button>(form, button);
+                while (!(page is TabPage))
+                {
+                    page = page.Parent;
+                }
+                ((TabControl)page.Parent).SelectedTab = (TabPage)page;
                 Field<Button>(form, button).PerformClick();
             }
         }
