@@ -17,7 +17,7 @@ namespace dummyReader
     {
         private const int WM_CLOSE = 0x0010;
 
-        public static string SavePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "dummyReader", "instances.xml");
+        private static readonly string SavePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "dummyReader", "instances.xml");
 
         private static readonly XmlSerializer serializer = new XmlSerializer(typeof(List<Instance>));
 

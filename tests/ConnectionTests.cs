@@ -26,6 +26,7 @@ namespace dummyReader.Tests
                 Assert.Equal(Ui.Field<int>(form, "dataSourceID").ToString(), Ui.Query("SELECT ID FROM data_source WHERE name = 'Google Sheets'"));
 
                 Ui.Click(form, "radButtonPlayPause");
+                Assert.False(Ui.Field<Button>(form, "radButtonReadNow").Enabled);
                 Assert.Equal("Datafeed Inactive", Ui.Query("SELECT message FROM agent_status"));
                 Globals.exit = true;
                 form.Close();
