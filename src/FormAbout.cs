@@ -9,7 +9,7 @@ namespace dummyReader
         public FormAbout()
         {
             Label labelName = new Label();
-            labelName.Text = string.Format("{0}\r\nVersion {1}", Application.ProductName, Application.ProductVersion);
+            labelName.Text = string.Format("{0}\r\nVersion {1}", Application.ProductName, typeof(FormAbout).Assembly.GetName().Version);
             labelName.Location = new Point(12, 12);
             labelName.Size = new Size(260, 40);
 
