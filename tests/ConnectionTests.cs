@@ -52,7 +52,7 @@ namespace dummyReader.Tests
         [Fact]
         public void GetSourceIdGivesTheSameIdForTheSameSource()
         {
-            using (MySqlConnection connection = new MySqlConnection("server=localhost;user id=tester;password=tester;database=superticker"))
+            using (MySqlConnection connection = new MySqlConnection(Ui.ConnectionString))
             {
                 connection.Open();
                 SourceTracking tracker = new SourceTracking(connection, "");

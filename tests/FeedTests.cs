@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Google.Apis.Services;
 using Google.Apis.Sheets.v4;
@@ -30,8 +31,7 @@ namespace dummyReader.Tests
         private void Tab(string spreadsheet, string title, params string[] rows)
         {
             Directory.CreateDirectory(Path.Combine(this.sheets, spreadsheet));
-            File.WriteAllLines(Path.Combine(this.sheets, spreadsheet, title + ".tsv"), new[] { "Institution\tStatus\tType\tPublish" });
-            File.AppendAllLines(Path.Combine(this.sheets, spreadsheet, title + ".tsv"), rows);
+            File.WriteAllLines(Path.Combine(this.sheets, spreadsheet, title + ".tsv"), new[] { "Institution\tStatus\tType\tPublish" }.Concat(rows));
         }
 
         /// <summary>Presses Read Now and waits for the feed worker to finish; gives the status box.</summary>

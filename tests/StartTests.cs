@@ -13,8 +13,7 @@ namespace dummyReader.Tests
                 FormInstances first = new FormInstances();
                 first.Show();
                 Assert.Single(first.OwnedForms);
-                FormMain form = first.OpenInstance(Ui.Settings("saved", "tester", "sheet-1", "sheet-2"));
-                Ui.Until(() => null != Ui.Field<System.Windows.Forms.PictureBox>(form, "pictureBoxDBStatus").Image);
+                Ui.Loaded(first.OpenInstance(Ui.Settings("saved", "tester", "sheet-1", "sheet-2")));
                 first.Close();
 
                 Globals.exit = false;

@@ -87,6 +87,12 @@ namespace dummyReader.Tests
             FormMain form = new FormMain();
             form.Settings(instance);
             form.Show();
+            return Loaded(form);
+        }
+
+        /// <summary>Waits for the loading worker to have tested the connection: both outcomes set the status picture.</summary>
+        public static FormMain Loaded(FormMain form)
+        {
             Until(() => null != Field<PictureBox>(form, "pictureBoxDBStatus").Image);
             return form;
         }
@@ -110,13 +116,14 @@ namespace dummyReader.Tests
                 };
                 timer.Start();
                 // As a user would, the button's page is shown first: a hidden button can't be clicked.
-                Control page = Field<Button>(form, button);
+                Button target = Field<Button>(form, button);
+                Control page = target;
                 while (!(page is TabPage))
                 {
                     page = page.Parent;
                 }
                 ((TabControl)page.Parent).SelectedTab = (TabPage)page;
-                Field<Button>(form, button).PerformClick();
+                target.PerformClick();
             }
         }
 
@@ -135,10 +142,12 @@ namespace dummyReader.Tests
             return instance;
         }
 
+        public const string ConnectionString = "server=localhost;user id=tester;password=tester;database=superticker";
+
         /// <summary>The first column of each row of a query on the test database, as text.</summary>
         public static string Query(string sql)
         {
-            using (MySqlConnection connection = new MySqlConnection("server=localhost;user id=tester;password=tester;database=superticker"))
+            using (MySqlConnection connection = new MySqlConnection(ConnectionString))
             using (MySqlCommand command = new MySqlCommand(sql, connection))
             {
                 connection.Open();
