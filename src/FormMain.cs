@@ -362,12 +362,12 @@ namespace dummyReader
                 try
                 {
                     // This uses dbConnGUI, so callers must have it open; both callers close it
-                    // afterwards. If it fails, dataSourceID stays 0, and 0 is then written as the
-                    // sourceID of new institutions.
+                    // afterwards. If it fails, dataSourceID stays 0 and the sourceID check below is
+                    // skipped, so dataSourceIDExists keeps its last value (false at first).
                     SourceTracking tracker = new SourceTracking(this.dbConnGUI, "");
                     dataSourceID = tracker.GetSourceId("Google Sheets", "Google", SourceTracking.SourceType.Google, "http://google.com", null);
 
-                    this.dbCommandGUI.CommandText = "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME='closing_institution' AND column_name='sourceID'";
+                    this.dbCommandGUI.CommandText = "SELECT * FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_SCHEMA=DATABASE() AND TABLE_NAME='closing_institution' AND column_name='sourceID'";
                     MySqlDataReader reader = this.dbCommandGUI.ExecuteReader();
                     this.dataSourceIDExists = reader.HasRows;
                     reader.Close();
@@ -382,7 +382,8 @@ namespace dummyReader
                 this.agentStatus = new AgentStatus();
                 this.pictureBoxDBStatus.Image = this.imageListStatus.Images[1];
             }
-            this.timerDatafeed.Enabled = this.radButtonReadNow.Enabled = this.dbOK && this.enabled;
+            // While a read runs, RunWorkerCompleted restarts the countdown and Read Now.
+            this.timerDatafeed.Enabled = this.radButtonReadNow.Enabled = this.dbOK && this.enabled && !this.bgWorkerDatafeed.IsBusy;
         }
 
         private void buttonTestDBConnect_Click(object sender, EventArgs e)
@@ -411,7 +412,9 @@ namespace dummyReader
         private void timerDatafeed_Tick(object sender, EventArgs e)
         {
             this.clockSeconds--;
-            if (this.clockSeconds == 0)
+            // A read that ends while the database is down leaves the count at 0, so the first tick
+            // after the connection is confirmed again goes below 0 and reads.
+            if (this.clockSeconds <= 0)
             {
                 // The countdown stops and the buttons are disabled while the worker runs, so
                 // RunWorkerAsync is not called again while busy, which would throw.
@@ -520,9 +523,11 @@ namespace dummyReader
             // get statuses
             Dictionary<string, int> statusDict = new Dictionary<string, int>();
             Dictionary<string, int> instTypeDict = new Dictionary<string, int>();
-            // Both lookups are loaded once per read and grow as new names are inserted.
-            // Dictionary.Add throws on a name that appears twice in a table; the catch records it
-            // and the lookup stays partly filled.
+            // New institutions get a sourceID only where closing_institution has that column.
+            string sourceColumn = this.dataSourceIDExists ? ", sourceID" : string.Empty;
+            string sourceValue = this.dataSourceIDExists ? ", " + this.dataSourceID : string.Empty;
+            // Both lookups are loaded once per read and grow as new names are inserted. A name that
+            // appears twice in a table keeps the last ID read.
             try
             {
                 this.dbCommand.CommandText = "SELECT ID, name FROm closing_status";
@@ -531,7 +536,7 @@ namespace dummyReader
                 {
                     while (reader.Read())
                     {
-                        statusDict.Add(reader.GetString(1), reader.GetInt32(0));
+                        statusDict[reader.GetString(1)] = reader.GetInt32(0);
                     }
                 }
                 reader.Close();
@@ -542,7 +547,7 @@ namespace dummyReader
                 {
                     while (reader.Read())
                     {
-                        instTypeDict.Add(reader.GetString(1), reader.GetInt32(0));
+                        instTypeDict[reader.GetString(1)] = reader.GetInt32(0);
                     }
                 }
                 reader.Close();
@@ -717,13 +722,13 @@ namespace dummyReader
                                     {
                                         if (0 == instTypeID)
                                         {
-                                            this.dbCommand.CommandText = string.Format("INSERT INTO closing_institution (name, statusID, output, typeID, groupID, sourceID) VALUES ('{0}', {1}, 1, NULL, {2}, {3})",
-                                                MySqlHelper.EscapeString(closing.institution), statusID, groupID, dataSourceID);
+                                            this.dbCommand.CommandText = string.Format("INSERT INTO closing_institution (name, statusID, output, typeID, groupID{3}) VALUES ('{0}', {1}, 1, NULL, {2}{4})",
+                                                MySqlHelper.EscapeString(closing.institution), statusID, groupID, sourceColumn, sourceValue);
                                         }
                                         else
                                         {
-                                            this.dbCommand.CommandText = string.Format("INSERT INTO closing_institution (name, statusID, output, typeID, groupID, sourceID) VALUES ('{0}', {1}, 1, {2}, {3}, {4})",
-                                                MySqlHelper.EscapeString(closing.institution), statusID, instTypeID, groupID, dataSourceID);
+                                            this.dbCommand.CommandText = string.Format("INSERT INTO closing_institution (name, statusID, output, typeID, groupID{4}) VALUES ('{0}', {1}, 1, {2}, {3}{5})",
+                                                MySqlHelper.EscapeString(closing.institution), statusID, instTypeID, groupID, sourceColumn, sourceValue);
                                         }
                                         this.dbCommand.ExecuteNonQuery();
                                     }

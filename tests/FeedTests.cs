@@ -4,6 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Google.Apis.Services;
 using Google.Apis.Sheets.v4;
+using MySql.Data.MySqlClient;
 using Xunit;
 
 namespace dummyReader.Tests
@@ -59,6 +60,59 @@ namespace dummyReader.Tests
                 Assert.Equal("Businesses|Dock Works|Opening late|Business|1|1\nSchools|Abbey School|Delayed|School|1|1", Ui.Query(Rows));
                 Assert.Equal(abbey, Ui.Query("SELECT ID FROM closing_institution WHERE name = 'Abbey School'"));
                 Assert.Equal("15:00", Ui.Field<TextBox>(form, "textBoxClock").Text);
+                Globals.exit = true;
+                form.Close();
+            });
+        }
+
+        [Fact]
+        public void ReadNowInsertsWithoutASourceIdWhereTheTableHasNone()
+        {
+            Ui.Query("ALTER TABLE closing_institution DROP COLUMN sourceID");
+            try
+            {
+                Ui.Run(() =>
+                {
+                    Globals.service = new SheetsService(new BaseClientService.Initializer());
+                    FormMain form = Ui.Open(Ui.Settings("feed", "tester", "good"));
+                    Assert.EndsWith("Feed read successfully.", ReadNow(form));
+                    Assert.Equal("3", Ui.Query("SELECT COUNT(*) FROM closing_institution"));
+                    Globals.exit = true;
+                    form.Close();
+                });
+            }
+            finally
+            {
+                Ui.Query("ALTER TABLE closing_institution ADD COLUMN sourceID INT NOT NULL");
+            }
+        }
+
+        [Fact]
+        public void TheCountdownRunsAgainAfterAReadThatEndedWhileTheDatabaseWasDown()
+        {
+            Ui.Run(() =>
+            {
+                Globals.service = new SheetsService(new BaseClientService.Initializer());
+                FormMain form = Ui.Open(Ui.Settings("feed", "tester", "good"));
+                using (MySqlConnection locker = new MySqlConnection(Ui.ConnectionString))
+                {
+                    // The read waits on the locked table until the database has been tested twice.
+                    locker.Open();
+                    new MySqlCommand("LOCK TABLES closing_status WRITE", locker).ExecuteNonQuery();
+                    Ui.Field<Button>(form, "radButtonReadNow").PerformClick();
+                    Ui.Until(() => "1" == Ui.Query("SELECT COUNT(*) FROM information_schema.PROCESSLIST WHERE INFO LIKE 'SELECT ID, name FROm closing_status'"));
+                    // Confirmed while the read runs: Read Now stays off until the read has ended.
+                    Ui.Click(form, "radButtonTestDBConnect");
+                    Assert.False(Ui.Field<Button>(form, "radButtonReadNow").Enabled);
+                    // Then marked down, so the read ends while the database is down.
+                    form.textBoxMysqlPassword.Text = "wrong";
+                    Ui.Click(form, "radButtonTestDBConnect");
+                    new MySqlCommand("UNLOCK TABLES", locker).ExecuteNonQuery();
+                }
+                Ui.Until(() => Ui.Field<Button>(form, "radButtonPlayPause").Enabled);
+                form.textBoxMysqlPassword.Text = "tester";
+                Ui.Click(form, "radButtonTestDBConnect");
+                Ui.Until(() => "15:00" == Ui.Field<TextBox>(form, "textBoxClock").Text);
                 Globals.exit = true;
                 form.Close();
             });
