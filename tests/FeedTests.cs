@@ -20,6 +20,7 @@ namespace dummyReader.Tests
         public FeedTests()
         {
             Environment.SetEnvironmentVariable("SHEETS_DIR", this.sheets);
+            Globals.service = new SheetsService(new BaseClientService.Initializer());
             Ui.Query("DELETE FROM closing_institution");
             Ui.Query("DELETE FROM closing_group");
             Ui.Query("DELETE FROM closing_status");
@@ -48,7 +49,6 @@ namespace dummyReader.Tests
         {
             Ui.Run(() =>
             {
-                Globals.service = new SheetsService(new BaseClientService.Initializer());
                 FormMain form = Ui.Open(Ui.Settings("feed", "tester", "good"));
                 Assert.EndsWith("Feed read successfully.", ReadNow(form));
                 Assert.Equal("Businesses|Dock Works|Opening late|Business|1|1\n" +
@@ -73,7 +73,6 @@ namespace dummyReader.Tests
             {
                 Ui.Run(() =>
                 {
-                    Globals.service = new SheetsService(new BaseClientService.Initializer());
                     FormMain form = Ui.Open(Ui.Settings("feed", "tester", "good"));
                     Assert.EndsWith("Feed read successfully.", ReadNow(form));
                     Assert.Equal("3", Ui.Query("SELECT COUNT(*) FROM closing_institution"));
@@ -92,7 +91,6 @@ namespace dummyReader.Tests
         {
             Ui.Run(() =>
             {
-                Globals.service = new SheetsService(new BaseClientService.Initializer());
                 FormMain form = Ui.Open(Ui.Settings("feed", "tester", "good"));
                 using (MySqlConnection locker = new MySqlConnection(Ui.ConnectionString))
                 {
@@ -123,7 +121,6 @@ namespace dummyReader.Tests
         {
             Ui.Run(() =>
             {
-                Globals.service = new SheetsService(new BaseClientService.Initializer());
                 FormMain form = Ui.Open(Ui.Settings("feed", "tester", "missing", "good"));
                 Assert.Contains("missing", ReadNow(form));
                 Assert.Equal("3", Ui.Query("SELECT COUNT(*) FROM closing_institution"));
