@@ -347,7 +347,7 @@ namespace dummyReader
             {
                 int convertedPort = 3306;
                 Int32.TryParse(this.MySQLPort, out convertedPort);
-                this.agentStatus =new AgentStatus(this.MySQLServer, convertedPort, this.DatabaseName, this.MySQLUserid, this.MySQLPassword);
+                this.agentStatus = new AgentStatus(this.MySQLServer, convertedPort, this.DatabaseName, this.MySQLUserid, this.MySQLPassword);
                 this.pictureBoxDBStatus.Image = this.imageListStatus.Images[0];
                 if (this.enabled)
                 {
@@ -586,7 +586,7 @@ namespace dummyReader
                             foreach (Sheet sheet in spreadSheet.Sheets)
                             {
                                 List<_Closing> closingList = new List<_Closing>();
-                                Dictionary<string, int> institutionDict = new Dictionary<string, int>(); ;
+                                Dictionary<string, int> institutionDict = new Dictionary<string, int>();
 
                                 string groupName = sheet.Properties.Title;
                                 // Row 1 is skipped as a header, and columns A to D are read as
@@ -595,7 +595,7 @@ namespace dummyReader
                                 string range = groupName + "!A2:D";
 
                                 SpreadsheetsResource.ValuesResource.GetRequest gr = Globals.service.Spreadsheets.Values.Get(sheetID, range);
-                                Google.Apis.Sheets.v4.Data.ValueRange resp = gr.Execute();
+                                ValueRange resp = gr.Execute();
                                 IList<IList<Object>> values = resp.Values;
                                 if (values != null && values.Count > 0)
                                 {
