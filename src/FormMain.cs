@@ -202,7 +202,7 @@ namespace dummyReader
         /// </summary>
         public void Settings(Instance instance)
         {
-            this.instance = instance.name;
+            this.InstanceName = instance.name;
             this.MySQLServer = instance.MySQLServer;
             this.MySQLUserid = instance.MySQLUserid;
             this.MySQLPassword = instance.MySQLPassword;
@@ -215,7 +215,7 @@ namespace dummyReader
             this.sheetIDs = instance.sheetIDs;
         }
 
-        public string instance
+        public string InstanceName
         {
             set
             {
@@ -834,8 +834,8 @@ namespace dummyReader
 
         private void textBoxInstance_TextChanged(object sender, EventArgs e)
         {
-            // Keeps the title bar and instanceName in step with the text box. The instance setter
-            // also writes the box, which raises this handler again with the same value.
+            // Keeps the title bar and instanceName in step with the text box. The InstanceName
+            // setter also writes the box, which raises this handler again with the same value.
             this.instanceName = this.Text = this.textBoxInstance.Text;
         }
 
